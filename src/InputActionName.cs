@@ -1,0 +1,14 @@
+public enum InputActionName
+{
+	MOVE_FORWARD,
+	MOVE_BACKWARD,
+	TURN_LEFT,
+	TURN_RIGHT,
+	WALK,
+	RUN,
+	TAP,
+	DRAW,
+	ATTACK_LEFT,
+	ATTACK_RIGHT,
+	ATTACK_FRONT
+}

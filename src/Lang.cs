@@ -1,0 +1,5 @@
+public enum Lang
+{
+	FR,
+	EN
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class SceneDescriptor
+{
+	public string fullName;
+	public string sceneDataPath;
+}

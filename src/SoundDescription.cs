@@ -1,0 +1,7 @@
+[System.Serializable]
+public class SoundDescription
+{
+	public string name;
+	public string category;
+	public string type;
+}

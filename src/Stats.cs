@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Stats
+{
+	public int boughtLives;
+}
