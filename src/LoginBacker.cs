@@ -9,7 +9,7 @@ public class LoginBacker : MonoBehaviour {
 
 	public bool subscribed = false;
 	public bool loginIsOk = false;
-	private string URL = "https://service.example/php/ABLService.php";
+	public string URL = "https://service.example/php/ABLService.php";
 	private string hash = "YOUR_FORM_HASH";
 	// Use this for initialization
 	void Start () {
