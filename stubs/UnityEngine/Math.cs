@@ -104,6 +104,12 @@ namespace UnityEngine
 			return new Quaternion (n.x * s, n.y * s, n.z * s, MathF.Cos (half));
 		}
 
+		/// <summary>About z, then x, then y, in degrees.</summary>
+		public static Quaternion Euler (float x, float y, float z)
+		{
+			return AngleAxis (y, Vector3.up) * AngleAxis (x, Vector3.right) * AngleAxis (z, Vector3.forward);
+		}
+
 		public static Quaternion Inverse (Quaternion q)
 		{
 			return new Quaternion (-q.x, -q.y, -q.z, q.w);
