@@ -80,7 +80,7 @@ public class CombatTests : EngineTest
 		List<RawImage> images = new List<RawImage> ();
 		for (int i = 0; i < 2; i++) {
 			GameObject image = new GameObject ("swipe" + i);
-			image.transform.parent = pool.transform;
+			image.transform.SetParent (pool.transform);
 			images.Add (image.AddComponent<RawImage> ());
 		}
 		SwordSwipePool swipes = pool.AddComponent<SwordSwipePool> ();

@@ -47,10 +47,12 @@ public class SceneFlowTests : EngineTest
 		scene.mixerSnapshot = new AudioMixerSnapshot { name = "fr" };
 		scene.defaultFloorType = FloorTypes.Wood;
 		scene.transform.position = new Vector3 (3, 0, 4);
+		scene.transform.rotation = Quaternion.Euler (0, 90, 0);
 		Player.Step ();
 		Assert.Equal (1, Count ("goes to snapshot fr"));
 		Assert.Equal (FloorTypes.Wood, Hero.current.GetComponent<StepsPlayer> ().floorType);
 		Assert.Equal (5, Hero.current.transform.position.magnitude, 3);
+		Assert.Equal (90, Hero.current.transform.eulerAngles.y, 3);
 		Assert.Equal (0, game.lives);
 	}
 
@@ -124,6 +126,8 @@ public class SceneFlowTests : EngineTest
 	{
 		GameController game = Started ();
 		CheckPoint own = Checkpoint ("own"), other = Checkpoint ("other");
+		own.transform.position = new Vector3 (0, 0, 3);
+		own.gameObject.AddComponent<BoxCollider> ().isTrigger = true;
 		GameObject go = new GameObject ("transport");
 		go.SetActive (false);
 		go.AddComponent<Transport> ().checkpointThatTriggersTransport = own;
@@ -132,7 +136,8 @@ public class SceneFlowTests : EngineTest
 		UnityEngine.Object.DontDestroyOnLoad (own);
 		other.OnCheckPointDone ();
 		Assert.Null (Player.loadedLevel);
-		own.OnCheckPointDone ();
+		Input.Press (KeyCode.UpArrow);
+		StepUntil (() => Player.loadedLevel != null);
 		game.canLoadNewScene = true;
 		own.OnCheckPointDone ();
 		Assert.Equal (1, Count ("LoadLevel Loading"));
