@@ -22,6 +22,7 @@ namespace UnityEngine
 		internal static List<Object> doomed = new List<Object> ();
 		static List<Action> later = new List<Action> ();
 		static List<string> clicks = new List<string> ();
+		static string savedData;
 		static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)> ();
 
 		public static void Step (int frames = 1)
@@ -58,7 +59,9 @@ namespace UnityEngine
 			Input.EndFrame ();
 			Input.held.Clear ();
 			Application.platform = RuntimePlatform.Android;
-			Application.persistentDataPath = Directory.CreateTempSubdirectory ("player").FullName;
+			if (savedData != null)
+				Directory.Delete (savedData, true);
+			Application.persistentDataPath = savedData = Directory.CreateTempSubdirectory ("player").FullName;
 			PlayerPrefs.prefs = null;
 			Prime31.GoogleIAB.paid = false;
 			Prime31.EtceteraAndroid.scheduled.Clear ();
