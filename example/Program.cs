@@ -17,7 +17,6 @@ public static class Program
 		go.AddComponent<InputController> ();
 		go.AddComponent<AssetBundleManager> ().baseUrl = new Uri (Path.Combine (AppContext.BaseDirectory, "cdn") + "/").AbsoluteUri;
 		go.AddComponent<AudioManager> ().sounds.Add (NamedSound ("ABL_instructions", 3));
-		go.AddComponent<GameOver> ();
 		GameController game = go.AddComponent<GameController> ();
 		game.audioSFX = go.AddComponent<AudioSource> ();
 		game.audioCinematic = go.AddComponent<AudioSource> ();
