@@ -113,11 +113,12 @@ namespace UnityEngine
 			return objects.Where (o => o.activeSelf).SelectMany (o => o.components).OfType<T> ().ToList ();
 		}
 
-		static void Each (string method, Func<MonoBehaviour, bool> when)
+		/// <summary>Acts on each awake, enabled script that the condition lets through.</summary>
+		static void Each (Func<MonoBehaviour, bool> when, Action<MonoBehaviour> act)
 		{
 			foreach (MonoBehaviour b in Live<MonoBehaviour> ())
 				if (b.awake && b.enabled && !b.destroyed && when (b))
-					b.Call (method);
+					act (b);
 		}
 
 		static void Frame ()
@@ -135,20 +136,18 @@ namespace UnityEngine
 					Debug.LogError (e);
 				}
 			}
-			foreach (MonoBehaviour b in Live<MonoBehaviour> ()) {
-				if (b.awake && b.enabled && !b.destroyed && !b.started) {
-					b.started = true;
-					if (b.Call ("Start") is IEnumerator routine)
-						b.StartCoroutine (routine);
-				}
-			}
-			Each ("Update", b => b.started);
+			Each (b => !b.started, b => {
+				b.started = true;
+				if (b.Call ("Start") is IEnumerator routine)
+					b.StartCoroutine (routine);
+			});
+			Each (b => b.started, b => b.Call ("Update"));
 			Physics ();
 			foreach (Coroutine c in routines.ToArray ())
 				if (!c.done && !c.endOfFrame && c.frame < frame && !c.owner.destroyed && c.ready ())
 					c.Resume ();
 			screen.Clear ();
-			Each ("OnGUI", b => b.started);
+			Each (b => b.started, b => b.Call ("OnGUI"));
 			foreach (Coroutine c in routines.Where (c => c.endOfFrame).ToArray ())
 				if (!c.done && !c.owner.destroyed)
 					c.Resume ();
