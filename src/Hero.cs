@@ -40,6 +40,8 @@ public class Hero : MonoBehaviour
 			} else {
 				body.velocity = Vector3.zero;
 			}
+		} else {
+			body.velocity = Vector3.zero;
 		}
 		if (game.allowMoveTurn) {
 			float turn = (input.isDoing (InputActionName.TURN_RIGHT) != null ? 1 : 0) - (input.isDoing (InputActionName.TURN_LEFT) != null ? 1 : 0);

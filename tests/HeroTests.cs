@@ -33,15 +33,21 @@ public class HeroTests : EngineTest
 		tutorial.felicitations2 = Dialogue (go, false);
 		tutorial.instructions3 = Dialogue (go, true);
 		tutorial.felicitations3 = Dialogue (go, false);
+		Input.Press (KeyCode.DownArrow);
 		Player.Step ();
 		tutorial.partie1Start.OnCheckPointDone ();
+		Player.Step ();
+		Input.Release (KeyCode.DownArrow);
+		Vector3 still = hero.position;
+		StepUntil (() => tutorial.dialogue1.isDone);
+		Assert.Equal (still, hero.position);
 
 		Input.Press (KeyCode.UpArrow);
 		Input.Press (KeyCode.RightArrow);
 		StepUntil (() => tutorial.instructions1.playCountNoPostDelay > 0);
 		Assert.Equal (0, hero.eulerAngles.y, 3);
 		StepUntil (() => tutorial.felicitations1.isDone);
-		Assert.True (hero.position.magnitude >= 1);
+		Assert.True (Vector3.Distance (hero.position, still) >= 1);
 		Assert.True (tutorial.instructions1.isDone);
 		Input.Release (KeyCode.UpArrow);
 		StepUntil (() => tutorial.instructions2.isDone);
