@@ -31,18 +31,16 @@ public class Hero : MonoBehaviour
 	{
 		GameController game = GameController.current;
 		InputController input = game.input;
+		Vector3 velocity = Vector3.zero;
 		if (game.allowMoveStraight) {
 			float speed = input.isDoing (InputActionName.WALK) != null ? slowSpeed : input.isDoing (InputActionName.RUN) != null ? runSpeed : walkSpeed;
 			if (input.isDoing (InputActionName.MOVE_FORWARD) != null) {
-				body.velocity = transform.forward * speed;
+				velocity = transform.forward * speed;
 			} else if (input.isDoing (InputActionName.MOVE_BACKWARD) != null) {
-				body.velocity = transform.forward * -speed;
-			} else {
-				body.velocity = Vector3.zero;
+				velocity = transform.forward * -speed;
 			}
-		} else {
-			body.velocity = Vector3.zero;
 		}
+		body.velocity = velocity;
 		if (game.allowMoveTurn) {
 			float turn = (input.isDoing (InputActionName.TURN_RIGHT) != null ? 1 : 0) - (input.isDoing (InputActionName.TURN_LEFT) != null ? 1 : 0);
 			transform.rotation = Quaternion.AngleAxis (turn * turnSpeed * Time.deltaTime, Vector3.up) * transform.rotation;
