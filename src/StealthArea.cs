@@ -225,6 +225,9 @@ public class StealthArea : MonoBehaviour
 		
 			if (heroBody.velocity.magnitude <= stopVelocity && !stop)
 			{
+				// Standing still replaces a pace timer started above, so only one timer runs.
+				if (timer != null)
+					StopCoroutine(timer);
 				StartCoroutine(timer = TimerStop());
 				canStay = false;
 			}

@@ -94,6 +94,14 @@ public class HeroTests : EngineTest
 		hero.position = new Vector3 (10, 0, 0);
 		Player.Step (120);
 		Assert.Single (failures.validated);
+
+		stealth.stop = false;
+		Input.Release (KeyCode.UpArrow);
+		hero.position = new Vector3 (0, 0, 4);
+		Player.Step (30);
+		hero.position = new Vector3 (10, 0, 0);
+		Player.Step (120);
+		Assert.Single (failures.validated);
 	}
 
 	[Fact]
