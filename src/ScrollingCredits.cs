@@ -16,7 +16,7 @@ public class ScrollingCredits : MonoBehaviour
 
 	/// <summary>
 	/// Scrolls up until the bottom of the layout passes half the scaled screen height. It then
-	/// restores the music volume and saves that the credits were read.
+	/// restores the music volume, unmutes the effects and saves that the credits were read.
 	/// </summary>
 	IEnumerator Start()
 	{
@@ -75,6 +75,7 @@ public class ScrollingCredits : MonoBehaviour
 		Debug.LogWarning("Scrolling Credits is done.");
 
 		game.audioCinematic.volume = saveVolume;
+		game.audioSFX.mute = false;
 		game.gameData.allCreditsRead = true;
 		game.gameData.WritePlayerPrefs ();
 

@@ -75,7 +75,7 @@ public class EngineJobTests : EngineTest
 	}
 
 	[Fact]
-	public void CreditsScrollToTheirEndThenRestoreTheMusicAndSave ()
+	public void CreditsScrollToTheirEndThenRestoreTheSoundAndSave ()
 	{
 		GameController game = Program.Controller ();
 		game.audioCinematic.volume = 0.8f;
@@ -95,9 +95,11 @@ public class EngineJobTests : EngineTest
 		Assert.Equal (0.8f, game.audioCinematic.volume);
 		Tap (KeyCode.Space);
 		Assert.Equal (0.1f, game.audioCinematic.volume);
+		Tap (KeyCode.Space);
 		StepUntil (() => scrolling.done);
 		Assert.InRange (credits.transform.localPosition.y, 1540, 1545);
 		Assert.Equal (0.8f, game.audioCinematic.volume);
+		Assert.False (game.audioSFX.mute);
 		Assert.Equal (1, PlayerPrefs.GetInt ("allCreditsRead"));
 	}
 
