@@ -163,7 +163,7 @@ public class TestCDNDownload : MonoBehaviour
 		float bytesPerSecond = totalSize / totalTime;
 		float kbPerSecond = bytesPerSecond / 1024;
 
-		downloadResults = "Average Speed : " + kbPerSecond + " kb/s";
+		downloadResults = fileCount > 0 ? "Average Speed : " + kbPerSecond + " kb/s" : "No file downloaded";
 
 		yield return null;
 

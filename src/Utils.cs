@@ -84,9 +84,7 @@ public class Utils {
     }
 
     public static float CentimeterToInch(float c) {
-        // 0.39 is an approximation of 1/2.54. For example, 10 in becomes 25.4 cm and then 9.906
-        // in.
-        return c * 0.39f;
+        return c / 2.54f;
     }
 
     public static float InchToRealPixel(float i) {
@@ -113,11 +111,10 @@ public class Utils {
 
     public static bool ByteArrayToFile(string a_filePath, byte[] a_bytes) {
         try{
-            var file = new FileStream(a_filePath, FileMode.Create, FileAccess.Write);
-            file.Write(a_bytes, 0, a_bytes.Length);
-            file.Flush();
-            file.Close();
-            file.Dispose();
+            using (var file = new FileStream(a_filePath, FileMode.Create, FileAccess.Write)) {
+                file.Write(a_bytes, 0, a_bytes.Length);
+                file.Flush();
+            }
             return true;
         } catch (Exception ex){
             Debug.Log("Exception caught in process: " + ex.ToString());

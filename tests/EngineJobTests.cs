@@ -58,7 +58,7 @@ public class EngineJobTests : EngineTest
 		Assert.Equal (0.1 + 0.2, Utils.StringToDouble (Utils.DoubleToString (0.1 + 0.2)));
 		Assert.Equal (0, Utils.StringToDouble (""));
 		Assert.Equal ("5D41402ABC4B2A76B9719D911017C592", Utils.CalculateMD5Hash ("hello"));
-		Assert.Equal (9.906f, Utils.CentimeterToInch (Utils.InchToCentimeter (10)), 3);
+		Assert.Equal (10, Utils.CentimeterToInch (Utils.InchToCentimeter (10)), 3);
 		Assert.Equal (192, Utils.InchToRealPixel (2));
 		Screen.dpi = 300;
 		Assert.Equal (600, Utils.InchToRealPixel (2));
