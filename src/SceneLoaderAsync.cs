@@ -39,13 +39,13 @@ public class SceneLoaderAsync : MonoBehaviour
 		}
 
 		if (sayLoading) {
-			AudioClip clipLoadingVoica = clipLoadingVoiceFr;
+			AudioClip clipLoadingVoice = clipLoadingVoiceFr;
 			if (game.gameData.lang == Lang.EN) {
-				clipLoadingVoica = clipLoadingVoiceEn;
+				clipLoadingVoice = clipLoadingVoiceEn;
 			}
 			// Voice clip length plus one second, e.g. a 2.5 s clip gives 3.5.
-			duration = clipLoadingVoica.length + 1;
-			GameController.current.audioSFX.PlayOneShot (clipLoadingVoica);
+			duration = clipLoadingVoice.length + 1;
+			GameController.current.audioSFX.PlayOneShot (clipLoadingVoice);
 		}
 	
 		Debug.Log ("[SceneLoaderAsync] Beating heart and start loading.");

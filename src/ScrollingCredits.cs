@@ -24,7 +24,7 @@ public class ScrollingCredits : MonoBehaviour
 		game = GameController.current;
 
 		var saveVolume = game.audioCinematic.volume;
-		var setBGMVolume = 0.1f;
+		var loweredBGMVolume = 0.1f;
 		var lowerBGMDelay = 8.0f;
 		current = this;
 
@@ -45,7 +45,7 @@ public class ScrollingCredits : MonoBehaviour
 			// After 8 s outside menu mode the music drops to 0.1. Only then does a tap toggle
 			// between muted effects with full music and unmuted effects with lowered music.
 			if( !canChangeVolumes && !game.menuMode && Time.time > now + lowerBGMDelay ) {
-				game.audioCinematic.volume = setBGMVolume;
+				game.audioCinematic.volume = loweredBGMVolume;
 				canChangeVolumes = true;	
 			}
 
@@ -55,7 +55,7 @@ public class ScrollingCredits : MonoBehaviour
 					game.audioCinematic.volume = saveVolume;
 				} else {
 					game.audioSFX.mute = false;
-					game.audioCinematic.volume = setBGMVolume;
+					game.audioCinematic.volume = loweredBGMVolume;
 				}
 			}
 

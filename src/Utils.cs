@@ -37,9 +37,8 @@ public class Utils {
     }
 
     public static T GetRandomEnum<T>() {
-        Array A = Enum.GetValues(typeof(T));
-        T V = (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
-        return V;
+        Array values = Enum.GetValues(typeof(T));
+        return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
     }
 
     public static string CalculateMD5Hash(string input) {
