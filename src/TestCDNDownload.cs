@@ -41,10 +41,7 @@ public class TestCDNDownload : MonoBehaviour
 
 		for (int i = 0; i < len; i++)
 		{
-			Uri newUri = new Uri(baseUrls[i]);
-			string newDomainName = newUri.Host;
-
-			domainNames[i] = newDomainName;
+			domainNames[i] = new Uri(baseUrls[i]).Host;
 		}
 
 		assetBundleNamesDownloadList = new List<string>();
@@ -88,8 +85,7 @@ public class TestCDNDownload : MonoBehaviour
 				if (GUI.Button(new Rect(10, lastY = startY + (height + padY) * i, width, height), domainNames[i]))
 				{
 					downloading = true;
-					string server = baseUrls[i];
-					StartCoroutine(downloader = Downloader(server));
+					StartCoroutine(downloader = Downloader(baseUrls[i]));
 					return;
 				}
 			}

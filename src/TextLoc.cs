@@ -17,9 +17,7 @@ public class TextLoc : MonoBehaviour
     private void OnEnable()
     {
         // This runs on each enable. Any language other than FR shows textEN.
-        GameController gameController = GameController.current;
-
-        if (gameController.lang == Lang.FR)
+        if (GameController.current.lang == Lang.FR)
         {
             text.text = textFR;
         }

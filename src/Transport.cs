@@ -27,7 +27,6 @@ public class Transport : MonoBehaviour {
 		if (hasTransported)
 			return;
 
-		var game = GameController.current;
 		hasTransported = true;
 
 		SceneConfig.current.TransportToNextScene();

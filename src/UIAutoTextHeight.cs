@@ -21,7 +21,6 @@ public class UIAutoTextHeight : MonoBehaviour
     {
         // Runs every frame so the height tracks text changes. Setting minHeight stops the layout
         // group from shrinking it.
-        float newHeight = text.preferredHeight;
-        layoutElement.preferredHeight = layoutElement.minHeight = newHeight;
+        layoutElement.preferredHeight = layoutElement.minHeight = text.preferredHeight;
     }
 }

@@ -31,7 +31,7 @@ public class Utils {
             formatter.Serialize(ms, obj);
             // Rewind the stream, or Deserialize would start reading at its end.
             ms.Position = 0;
-            result = (object)formatter.Deserialize(ms);
+            result = formatter.Deserialize(ms);
         }
         return result;
     }
@@ -97,10 +97,7 @@ public class Utils {
     }
 
     public static string LocalPath(string url) {
-        var parm = Uri.EscapeUriString(url.Replace('\\', '/'));
-        var path = "file:///";
-
-        return path + parm;
+        return "file:///" + Uri.EscapeUriString(url.Replace('\\', '/'));
     }
 
     public static string GetCurrentPlatformSmallName() {
