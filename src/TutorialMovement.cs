@@ -5,12 +5,12 @@ using UnityEngine.UI;
 
 public class TutorialMovement : MonoBehaviour
 {
-    // pour reprer les sections facilement dans Unity
+    // pour repérer les sections facilement dans Unity
     public string section1 = "Partie 1 : deplacement avant/arriere";
-    // la distance que le hros doit parcourir pour passer  la section 2
+    // la distance que le héros doit parcourir pour passer à la section 2
     public float walkDistance = 10;
     public string section2 = "Partie 2 : tourner sur soi";
-    // l'angle de rotation que le heros doit effectuer pour passer  la section 3
+    // l'angle de rotation que le heros doit effectuer pour passer à la section 3
     public float turnAngle = 90f;
     public string section3 = "Partie 3 : demander des indications a louise";
 
@@ -44,7 +44,7 @@ public class TutorialMovement : MonoBehaviour
         {
             // game is taken here, so the sequence runs only after the start checkpoint.
             game = GameController.current;
-            // lancement du tutorial  partir du checkpoint
+            // lancement du tutorial à partir du checkpoint
             StartCoroutine(tutorialSequence = TutorialSequence());
         }
     }
@@ -102,7 +102,7 @@ public class TutorialMovement : MonoBehaviour
 		while (!felicitations1.isDone)
 			yield return null;
 
-		// phrase guide  phrase pour le  joueur
+		// phrase qui guide le joueur dans la partie 2
 		instructions2.StartDialogue();
 		while (instructions2.playCountNoPostDelay == 0)
 			yield return null;

@@ -8,14 +8,14 @@ namespace datastructure {
     /// </summary>
     public class TreeNode {
 
-        public string name;                    // donn texte associe au noeud
+        public string name;                    // donnée texte associée au noeud
         public TreeNode parent;                // noeud parent, null si c'est le noeud root de l'arbre
-        public List<TreeNode> children;        // pour pouvoir naviguer dans toutes les branches de noeuds. peut tre null  priori.
-        public object[] data;                  // des infos associes  ce noeud en particulier
-        public int defaultChildIndex = -1;  // index de l'enfant  slectionner par dfaut au passage sur ce noeud
-        public int index = -1;              // index parmi les freres du noeud (cest noeud-ci)
-        public Action<TreeNode> onSelect;	// pour callback ds slection d'un noeud dans arbre
-		public Action<TreeNode> onValidate;	// pour callback ds slection d'un noeud dans arbre
+        public List<TreeNode> children;        // pour pouvoir naviguer dans toutes les branches de noeuds. peut être null a priori.
+        public object[] data;                  // des infos associées à ce noeud en particulier
+        public int defaultChildIndex = -1;  // index de l'enfant à sélectionner par défaut au passage sur ce noeud
+        public int index = -1;              // index parmi les freres du noeud (ce noeud-ci)
+        public Action<TreeNode> onSelect;	// pour callback dès sélection d'un noeud dans arbre
+		public Action<TreeNode> onValidate;	// pour callback dès sélection d'un noeud dans arbre
 
         public TreeNode() {
             this.children = new List<TreeNode>();
